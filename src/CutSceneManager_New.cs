@@ -47,7 +47,7 @@ public class CutSceneManager_New : MonoBehaviour
             // same entry.
             Intro_CutScenes[0].SetActive(true);
             
-            StartCoroutine ("PlayCutSceneWithTweening" , cutSceneNo);
+            StartCoroutine ("PlayCutSceneWithTweening");
             
             AM.transform.FindChild("BGMusic").gameObject.SetActive(true);
         }

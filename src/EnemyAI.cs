@@ -166,6 +166,18 @@ public class EnemyAI : MonoBehaviour
     }
 
     /// <summary>
+    /// Called when a blade's web lands: with false the enemy forgets the player and stops chasing.
+    /// </summary>
+    public void Reset(bool detected)
+    {
+        playerDetected = detected;
+        if (GetComponent<AICharacterControl>())
+        {
+            GetComponent<AICharacterControl>().target = detected ? gameManager.player.transform : null;
+        }
+    }
+
+    /// <summary>
     /// Punches every reHitTime seconds, then hits with the stick after another reHitTime, and
     /// repeats. The dead check only runs at the start of each cycle.
     /// </summary>

@@ -17,15 +17,15 @@ public class NinjaBlades : MonoBehaviour {
     {
         if (col.gameObject.CompareTag("Enemy"))
         {
-            if (!col.gameObject.GetComponent<EnemyAI_Alternate>().isDead)
+            if (!col.gameObject.GetComponent<EnemyAI>().isDead)
             {
-                if (col.gameObject.GetComponent<EnemyAI_Alternate>().playerDetected)
+                if (col.gameObject.GetComponent<EnemyAI>().playerDetected)
                 {
-                    col.gameObject.GetComponent<EnemyAI_Alternate>().GetHit(damageAmnt, true);
+                    col.gameObject.GetComponent<EnemyAI>().GetHit(damageAmnt, true);
                 }
                 else
                 {
-                    col.gameObject.GetComponent<EnemyAI_Alternate>().GetHit(200, true);
+                    col.gameObject.GetComponent<EnemyAI>().GetHit(200, true);
                 }
             }
             if (web)
@@ -35,7 +35,7 @@ public class NinjaBlades : MonoBehaviour {
                 // exactly "mixamorig:Hips".
                 g.transform.parent = col.gameObject.transform.FindChild("mixamorig:Hips");
 
-                col.gameObject.GetComponent<EnemyAI_Alternate>().Reset(false);
+                col.gameObject.GetComponent<EnemyAI>().Reset(false);
                 g.GetComponent<DisableMe>().enabled = true;
 
                 g.transform.localEulerAngles = new Vector3(0, 0, 0);

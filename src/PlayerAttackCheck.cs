@@ -12,13 +12,13 @@ public class PlayerAttackCheck : MonoBehaviour {
 	public void ApplyDamage(Collider col)
 	{
 
-		if (col.gameObject.GetComponent<EnemyAI_Alternate>())
+		if (col.gameObject.GetComponent<EnemyAI>())
 		{
-			if (col.gameObject.GetComponent<EnemyAI_Alternate>().canBeHit)
+			if (col.gameObject.GetComponent<EnemyAI>().canBeHit)
             {
-                col.gameObject.GetComponent<EnemyAI_Alternate>().SetCanBeHit();
+                col.gameObject.GetComponent<EnemyAI>().SetCanBeHit();
 
-				col.gameObject.GetComponent<EnemyAI_Alternate>().GetHit( damage, showBlood);	
+				col.gameObject.GetComponent<EnemyAI>().GetHit( damage, showBlood);	
 
 			}
 		}

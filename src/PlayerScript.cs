@@ -160,7 +160,7 @@ public class PlayerScript : MonoBehaviour {
 		currentFireTarget = null;
 		// Iterates over a copy so dead enemies can be removed from the list inside the loop.
 		foreach (GameObject a in enemiesInSight.ToArray()) {
-			if (!a.GetComponent<EnemyAI_Alternate> ().isDead) {
+			if (!a.GetComponent<EnemyAI> ().isDead) {
 				float distance= Vector3.Distance (a.transform.position, transform.position);
 				if (distance < closestDistance) {
 					closestDistance = distance;

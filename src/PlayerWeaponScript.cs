@@ -35,7 +35,7 @@ public class PlayerWeaponScript : MonoBehaviour {
 				if (hit.collider.CompareTag ("Enemy")) {
 					// The component is read from the hit collider's own object, not from its
 					// parents.
-					EnemyAI_Alternate enemy = hit.collider.gameObject.GetComponent<EnemyAI_Alternate> ();
+					EnemyAI enemy = hit.collider.gameObject.GetComponent<EnemyAI> ();
 					enemy.GetHit (damage, true);
 				} else if (hit.collider.CompareTag ("Pedestrian")) {
 					

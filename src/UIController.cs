@@ -54,7 +54,7 @@ public class UIController : MonoBehaviour {
 
 	public GameObject CutSceneSamaan;
 	void Start () {
-		Time.timeScale = 0;
+		Time.timeScale = 1;
 		gm = GameObject.Find ("GameManager").GetComponent<GameManager> ();
 		isSteering = true;
 		StartCoroutine("StartingShashka");

@@ -28,13 +28,13 @@ public class enemyInSight : MonoBehaviour {
 				col.GetComponent<UnityEngine.AI.NavMeshAgent> ().enabled = true;
 				col.GetComponent<ThirdPersonCharacter> ().enabled = true;
 				col.GetComponent<UnityStandardAssets.Characters.ThirdPerson.AICharacterControl> ().enabled = true;
-				col.GetComponent<EnemyAI_Alternate> ().enabled = true;
+				col.GetComponent<EnemyAI> ().enabled = true;
 				col.GetComponent<Rigidbody> ().isKinematic = false;
 			}
 
-			// Every Enemy-tagged collider needs an EnemyAI_Alternate. Dead enemies are never
+			// Every Enemy-tagged collider needs an EnemyAI. Dead enemies are never
 			// added, and duplicates are skipped.
-			if (playerscript.enemiesInSight.Contains (col.gameObject) == false && col.gameObject.GetComponent<EnemyAI_Alternate> ().isDead == false) {
+			if (playerscript.enemiesInSight.Contains (col.gameObject) == false && col.gameObject.GetComponent<EnemyAI> ().isDead == false) {
 				playerscript.enemiesInSight.Add (col.gameObject);
 			}
 		}
@@ -51,13 +51,13 @@ public class enemyInSight : MonoBehaviour {
 		if (col.gameObject.CompareTag ("Enemy")) {
 			// Enemies that have detected the player stay awake after leaving, but they are still
 			// removed from enemiesInSight.
-			if (!col.GetComponent<EnemyAI_Alternate> ().playerDetected) {
+			if (!col.GetComponent<EnemyAI> ().playerDetected) {
 				if (!col.GetComponent<RunCirclesNavMesh> ()) {
 					col.GetComponent<Animator> ().enabled = false;
 					col.GetComponent<NavMeshAgent> ().enabled = false;
 					col.GetComponent<ThirdPersonCharacter> ().enabled = false;
 					col.GetComponent<AICharacterControl> ().enabled = false;
-					col.GetComponent<EnemyAI_Alternate> ().enabled = false;
+					col.GetComponent<EnemyAI> ().enabled = false;
 					col.GetComponent<Rigidbody> ().isKinematic = true;
 				}
 			}

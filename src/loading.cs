@@ -26,9 +26,9 @@ public class loading : MonoBehaviour {
 		} else {
 			disclaimer.SetActive (false);
 			fadePanel.SetActive (false);
+			StartCoroutine("CallConsoliInterstitial",1);
 			this.gameObject.SetActive (false);
 			Mainmenu.SetActive (true);
-			StartCoroutine("CallConsoliInterstitial",1);
 			Mainmenu.GetComponent<MainMenuController> ().LSPanel.SetActive (true);
 			if(Environment)
 				Environment.SetActive (true);
