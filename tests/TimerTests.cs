@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // B7: the level timer.
 public class TimerTests
 {

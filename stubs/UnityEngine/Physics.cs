@@ -174,7 +174,7 @@ namespace UnityEngine
             return Raycast(origin, direction, out hit, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = ~(1 << 2))
         {
             hit = new RaycastHit();
             float len = direction.magnitude;
@@ -288,10 +288,12 @@ namespace UnityEngine
             }
 
             // Exits first, so a handler that keeps "the current one" sees the new Enter last.
+            // As in Unity, a trigger contact ended by disabling, deactivating or destroying a collider sends no exit.
             foreach (var pair in touching)
             {
                 bool trigger;
-                if (!now.TryGetValue(pair.Key, out trigger) || trigger != pair.Value)
+                bool gone = pair.Value && !(Alive(pair.Key.Item1) && Alive(pair.Key.Item2));
+                if ((!now.TryGetValue(pair.Key, out trigger) || trigger != pair.Value) && !gone)
                 {
                     Message(pair.Key, pair.Value, pair.Value ? "OnTriggerExit" : "OnCollisionExit");
                 }
@@ -315,6 +317,11 @@ namespace UnityEngine
         internal static void ResetStatics()
         {
             touching.Clear();
+        }
+
+        static bool Alive(Collider c)
+        {
+            return c && c.enabled && c.gameObject.activeInHierarchy;
         }
 
         static IEnumerable<Collider> Live()
