@@ -144,6 +144,7 @@ public class PlayerScript : MonoBehaviour {
 		else if (isGunEquipped) 
 		{
 			isGunEquipped = false;
+			SpecialAttack_Button.SetActive (true);
 			Attack_Button.SetActive (true);
 			CrouchButton.SetActive (true);
 			switchMelee.SetActive (true);
