@@ -9,9 +9,9 @@ using M = MenuScene;
 public class MenuJobs
 {
     static List<string> Ads => ConsoliAds.Instance.Requests;
-    static Text T => M.Hints.hint_text.GetComponent<Text>();
-    static bool On(Button b) => b.interactable;
-    static bool Lv(int i) => On(M.Menu.allLevels[i].GetComponent<Button>());
+    static Text HintText => M.Hints.hint_text.GetComponent<Text>();
+    static bool Clickable(Button b) => b.interactable;
+    static bool LevelOpen(int i) => Clickable(M.Menu.allLevels[i].GetComponent<Button>());
 
     // Level select as after a level, n levels unlocked
     static MainMenuController Back(int n)
@@ -44,7 +44,7 @@ public class MenuJobs
         Assert.False(l.Mainmenu.activeSelf);
         Engine.Run(0.2f);
         Assert.True(M.Menu.MMPanel.activeInHierarchy && l.Environment.activeSelf);
-        Assert.False(l.gameObject.activeSelf || Lv(1));
+        Assert.False(l.gameObject.activeSelf || LevelOpen(1));
     }
 
     // A2: back from a level: level select, rate-us at 3
@@ -65,8 +65,8 @@ public class MenuJobs
         PlayerPrefs.SetInt("LevelsUnlocked", 2);
         Engine.Run(12.1f);
         var m = M.Menu;
-        Assert.True(Lv(0) && Lv(1) && On(m.lowQ));
-        Assert.False(Lv(2) || On(m.highQ) || m.MMItems[3].activeSelf);
+        Assert.True(LevelOpen(0) && LevelOpen(1) && Clickable(m.lowQ));
+        Assert.False(LevelOpen(2) || Clickable(m.highQ) || m.MMItems[3].activeSelf);
         Engine.Run(0.35f);
         Assert.True(m.MMItems[3].activeSelf);
     }
@@ -98,16 +98,16 @@ public class MenuJobs
     {
         var m = Back(1);
         m.LowQ();
-        Assert.True(!On(m.lowQ) && On(m.highQ));
+        Assert.True(!Clickable(m.lowQ) && Clickable(m.highQ));
         Reload();
         m = M.Menu;
-        Assert.True(!On(m.lowQ) && On(m.highQ));
+        Assert.True(!Clickable(m.lowQ) && Clickable(m.highQ));
         m.HighQ();
         Assert.Equal(1, PlayerPrefs.GetInt("Graphics"));
-        Assert.True(On(m.lowQ) && !On(m.highQ));
+        Assert.True(Clickable(m.lowQ) && !Clickable(m.highQ));
         PlayerPrefs.SetInt("Graphics", 7);
         Reload();
-        Assert.True(On(M.Menu.lowQ) && On(M.Menu.highQ));
+        Assert.True(Clickable(M.Menu.lowQ) && Clickable(M.Menu.highQ));
     }
 
     // A6: play levels 2 and 4 (no popup: no asking)
@@ -121,7 +121,7 @@ public class MenuJobs
         Engine.Run(1.1f);
         Assert.True(m.loading.activeSelf && !m.LSPanel.activeSelf);
         Engine.Run(3f);
-        Assert.Equal(M.Hints.hints[1], T.text);
+        Assert.Equal(M.Hints.hints[1], HintText.text);
         Engine.Run(11.8f);
         Assert.Equal(0, Application.loadedLevel);
         Engine.Run(0.2f);
@@ -185,11 +185,11 @@ public class MenuJobs
         Time.timeScale = 0;
         M.Hints.StartCoroutine("ShowHints");
         Engine.Run(2.9f);
-        Assert.Equal(h[0], T.text);
+        Assert.Equal(h[0], HintText.text);
         Engine.Run(0.2f);
-        Assert.Equal(h[1], T.text);
+        Assert.Equal(h[1], HintText.text);
         Engine.Run(3f);
-        Assert.Equal(h[2], T.text);
+        Assert.Equal(h[2], HintText.text);
     }
 
     // A10: spinner turns speed/75 degrees a frame
@@ -242,12 +242,12 @@ public class MenuJobs
         foreach (var i in new[] { 2, 2, 0, 1 })
         {
             Engine.Run(3f);
-            Assert.Equal(h.hints[i], T.text);
+            Assert.Equal(h.hints[i], HintText.text);
         }
         h.isLinear = false;
         Engine.Run(3f);
         var seen = new HashSet<string>();
-        for (int k = 0; k < 15; k++, seen.Add(T.text))
+        for (int k = 0; k < 15; k++, seen.Add(HintText.text))
             Engine.Run(3f);
         Assert.True(seen.Count > 1);
     }

@@ -7,19 +7,19 @@ using L = LevelScene;
 
 public class PlayerJobs
 {
-    static PlayerScript H => L.Hero;
-    static bool S(string s) => H.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(s);
-    static bool Free => S("Free Movement") && L.Motor.receiveLeftStickInput;
-    static EnemyAI E(float x, float z) => Object.Instantiate(L.Enemy, new Vector3(x, 0, z), Quaternion.identity);
+    static PlayerScript Hero => L.Hero;
+    static bool InState(string s) => Hero.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(s);
+    static bool Free => InState("Free Movement") && L.Motor.receiveLeftStickInput;
+    static EnemyAI EnemyAt(float x, float z) => Object.Instantiate(L.Enemy, new Vector3(x, 0, z), Quaternion.identity);
     static float Hp(Component c) => c.GetComponent<HealthManager>().health;
 
     // Moves a body; physics steps
-    static void M(Component c, float x, float z)
+    static void MoveTo(Component c, float x, float z)
     {
         c.transform.position = new Vector3(x, 0, z); Run(.05f);
     }
 
-    static GameObject O(string tag, float x, float y, float z, bool t = false, string n = null)
+    static GameObject Box(string tag, float x, float y, float z, bool t = false, string n = null)
     {
         var g = new GameObject(n ?? tag) { tag = tag };
         g.transform.position = new Vector3(x, y, z);
@@ -31,33 +31,33 @@ public class PlayerJobs
     [Fact] public void WeaponModes()
     {
         Host.Start(1); Step();
-        H.SelectNextWeapon();
-        True(H.MeleeButton3.activeSelf && !H.Attack_Button.activeSelf);
-        H.SelectNextWeapon();
-        True(!H.MeleeWeaponMesh.activeSelf && H.Attack_Button.activeSelf);
-        H.Equip_Unequip_Gun();
-        True(H.GunMesh.activeSelf && !H.SpecialAttack_Button.activeSelf);
-        H.Equip_Unequip_Gun();
-        True(!H.GunMesh.activeSelf && H.SpecialAttack_Button.activeSelf);
-        H.DisableUI(false);
-        False(H.CrouchButton.activeSelf);
+        Hero.SelectNextWeapon();
+        True(Hero.MeleeButton3.activeSelf && !Hero.Attack_Button.activeSelf);
+        Hero.SelectNextWeapon();
+        True(!Hero.MeleeWeaponMesh.activeSelf && Hero.Attack_Button.activeSelf);
+        Hero.Equip_Unequip_Gun();
+        True(Hero.GunMesh.activeSelf && !Hero.SpecialAttack_Button.activeSelf);
+        Hero.Equip_Unequip_Gun();
+        True(!Hero.GunMesh.activeSelf && Hero.SpecialAttack_Button.activeSelf);
+        Hero.DisableUI(false);
+        False(Hero.CrouchButton.activeSelf);
     }
 
     // D2: gun aims at the nearest live enemy, hits enemy and NPC
     [Fact] public void Gun()
     {
         Host.Start(1);
-        var n = E(5, 5);
-        var c = O("NPC", -5, 1.2f, 0);
+        var n = EnemyAt(5, 5);
+        var c = Box("NPC", -5, 1.2f, 0);
         c.AddComponent<HealthManager>();
         c.AddComponent<NPCScript>().bloodParticle = L.BloodPrefab; Step();
-        H.Firing(); Run(.05f);
-        True(S("Firing") && H.currentFireTarget == n.gameObject);
+        Hero.Firing(); Run(.05f);
+        True(InState("Firing") && Hero.currentFireTarget == n.gameObject);
         n.GetHit(1000); Run(.05f);
-        True(H.currentFireTarget == L.Enemy.gameObject && !H.enemiesInSight.Contains(n.gameObject));
-        H.WeaponFire();
-        H.transform.Rotate(0, -90, 0);
-        H.WeaponFire();
+        True(Hero.currentFireTarget == L.Enemy.gameObject && !Hero.enemiesInSight.Contains(n.gameObject));
+        Hero.WeaponFire();
+        Hero.transform.Rotate(0, -90, 0);
+        Hero.WeaponFire();
         True(Hp(L.Enemy) == 75 && Hp(c.transform) == 75);
     }
 
@@ -65,24 +65,24 @@ public class PlayerJobs
     [Fact] public void BladeThrow()
     {
         Host.Start(1);
-        var d = O("ObjectHit", 0, 1.2f, 4).AddComponent<HitObjectDamage>(); Step();
-        H.Firing(); Step();
-        H.ThrowBladesStart();
-        False(H.isAttacking);
-        H.StopFiring(); Step();
-        H.ThrowBladesStart(); Step();
-        H.ThrowBladesFire(); Run(.3f);
+        var d = Box("ObjectHit", 0, 1.2f, 4).AddComponent<HitObjectDamage>(); Step();
+        Hero.Firing(); Step();
+        Hero.ThrowBladesStart();
+        False(Hero.isAttacking);
+        Hero.StopFiring(); Step();
+        Hero.ThrowBladesStart(); Step();
+        Hero.ThrowBladesFire(); Run(.3f);
         Equal(80f, d.Health);
-        M(d, 9, -9);
-        H.ThrowBladesFire(); Run(.5f);
+        MoveTo(d, 9, -9);
+        Hero.ThrowBladesFire(); Run(.5f);
         var w = L.Enemy.GetComponentInChildren<DisableMe>().gameObject;
         True(w.activeSelf && !L.Enemy.playerDetected);
         Run(1.2f);
         True(Free);
-        H.ThrowBladesStart(); Run(.5f);
-        H.ThrowBladesEnd(); Run(.5f);
-        H.ThrowBladesStart(); Run(1.1f);
-        True(S("ThrowBlades") && !w.activeSelf);
+        Hero.ThrowBladesStart(); Run(.5f);
+        Hero.ThrowBladesEnd(); Run(.5f);
+        Hero.ThrowBladesStart(); Run(1.1f);
+        True(InState("ThrowBlades") && !w.activeSelf);
     }
 
     // D4: special attack: knockout, counter 2, ends
@@ -90,18 +90,18 @@ public class PlayerJobs
     {
         Host.Start(1);
         var e = L.Enemy;
-        var f = E(9, 9); Step();
-        H.SpecialAttack();
+        var f = EnemyAt(9, 9); Step();
+        Hero.SpecialAttack();
         e.transform.Rotate(0, 180, 0);
-        M(e, 0, 1.2f);
+        MoveTo(e, 0, 1.2f);
         True(L.Zone.currentTarget == e.gameObject && L.Zone.Special_button.interactable);
-        H.SpecialAttack(); Step();
-        True(S("Knockout") && !e.GetComponent<Rigidbody>() && !L.Motor.receiveLeftStickInput);
+        Hero.SpecialAttack(); Step();
+        True(InState("Knockout") && !e.GetComponent<Rigidbody>() && !L.Motor.receiveLeftStickInput);
         Run(5);
         True(Free && !L.Zone.currentTarget);
-        M(f, 0, 2);
-        H.CounterKnockOutAttack2Start(); Step();
-        True(S("CounterKnockout2") && !f.GetComponent<Rigidbody>());
+        MoveTo(f, 0, 2);
+        Hero.CounterKnockOutAttack2Start(); Step();
+        True(InState("CounterKnockout2") && !f.GetComponent<Rigidbody>());
         Run(2);
         True(Free && !L.Zone.currentTarget);
     }
@@ -117,12 +117,12 @@ public class PlayerJobs
                 y += (int)(b.transform.eulerAngles.y + .5f) + " ";
             return y;
         }
-        H.Dancestart(); Run(1.05f);
-        True(S("Dance"));
+        Hero.Dancestart(); Run(1.05f);
+        True(InState("Dance"));
         Equal("5 95 185 ", Y());
         Run(1);
         Equal("275 5 95 ", Y());
-        H.DanceStop(); Run(1.5f);
+        Hero.DanceStop(); Run(1.5f);
         Empty(Y());
         True(Free);
     }
@@ -131,43 +131,43 @@ public class PlayerJobs
     [Fact] public void Melee()
     {
         Host.Start(1); Step();
-        H.SelectNextWeapon();
+        Hero.SelectNextWeapon();
         foreach (var s in new[] { "SwordAttackA", "SwordAttackB", "SwordAttackC" })
         {
-            H.Melee1Start(); Step();
-            True(S(s) && H.isAttacking);
+            Hero.Melee1Start(); Step();
+            True(InState(s) && Hero.isAttacking);
         }
         var hp = new float[4];
         for (int i = 0; i < 4; i++)
         {
-            if (i == 1) H.SetMeleeHittingTrue();
+            if (i == 1) Hero.SetMeleeHittingTrue();
             Run(i == 3 ? .4f : 0);
-            M(L.Enemy, 0, 1);
+            MoveTo(L.Enemy, 0, 1);
             hp[i] = Hp(L.Enemy);
-            M(L.Enemy, 0, 3);
+            MoveTo(L.Enemy, 0, 3);
         }
         Equal(new[] { 100f, 50f, 50f, 0f }, hp);
-        H.SwordAttackSound();
-        True(H.GetComponent<AudioSource>().isPlaying);
+        Hero.SwordAttackSound();
+        True(Hero.GetComponent<AudioSource>().isPlaying);
         Run(3.5f);
-        True(Free && !H.isAttacking);
+        True(Free && !Hero.isAttacking);
     }
 
     // D7: Swim ramps to exactly 1 and 0, melee waits; blocked area
     [Fact] public void WaterAndBlockedArea()
     {
         Host.Start(1);
-        O("Water", 0, -.49f, 0);
-        O("blockedArea", 0, 1, .8f, n: "Closed Road"); Run(.5f);
+        Box("Water", 0, -.49f, 0);
+        Box("blockedArea", 0, 1, .8f, n: "Closed Road"); Run(.5f);
         var t = L.UI.blockedAreaText;
-        var a = H.GetComponent<Animator>();
-        True(H.swim_lineRenderer.activeSelf && a.GetFloat("Swim") == 1 && t.GetComponentInChildren<Text>().text == "Closed Road");
-        H.Melee1Start(); Step();
-        False(H.isAttacking);
-        M(H, -5, -5); Run(.5f);
-        True(!H.swim_lineRenderer.activeSelf && a.GetFloat("Swim") == 0 && !t.activeSelf);
-        H.Melee1Start(); Step();
-        True(H.isAttacking);
+        var a = Hero.GetComponent<Animator>();
+        True(Hero.swim_lineRenderer.activeSelf && a.GetFloat("Swim") == 1 && t.GetComponentInChildren<Text>().text == "Closed Road");
+        Hero.Melee1Start(); Step();
+        False(Hero.isAttacking);
+        MoveTo(Hero, -5, -5); Run(.5f);
+        True(!Hero.swim_lineRenderer.activeSelf && a.GetFloat("Swim") == 0 && !t.activeSelf);
+        Hero.Melee1Start(); Step();
+        True(Hero.isAttacking);
     }
 
     // D8: carry a crate, a human; drop in or out of delivery
@@ -177,22 +177,22 @@ public class PlayerJobs
         {
             Host.Start(1);
             if (z)
-                O("Untagged", 0, 1, -.5f, true).AddComponent<DynamicObjectsZone>();
-            var r = O("Untagged", 0, .5f, 1.2f, n: "D_Crate").AddComponent<Rigidbody>(); Run(.05f);
-            H.DynamicActionButton();
+                Box("Untagged", 0, 1, -.5f, true).AddComponent<DynamicObjectsZone>();
+            var r = Box("Untagged", 0, .5f, 1.2f, n: "D_Crate").AddComponent<Rigidbody>(); Run(.05f);
+            Hero.DynamicActionButton();
             True(r.transform.parent.name == "mixamorig:Hips" && r.isKinematic);
-            H.Melee1Start(); Step();
-            False(H.isAttacking);
-            H.DynamicActionButton(); Run(.05f);
+            Hero.Melee1Start(); Step();
+            False(Hero.isAttacking);
+            Hero.DynamicActionButton(); Run(.05f);
             True(!r.transform.parent && !r.isKinematic);
-            M(r, 9, 9);
-            var m = O("Human", 0, .5f, 1.2f);
+            MoveTo(r, 9, 9);
+            var m = Box("Human", 0, .5f, 1.2f);
             m.AddComponent<Rigidbody>();
             var a = m.AddComponent<Animator>();
             m.AddComponent<PlayAnimationScript>().triggerAnimation = "Carried"; Run(.05f);
-            H.DynamicActionButton();
+            Hero.DynamicActionButton();
             True(a.GetBool("Carried"));
-            H.DynamicActionButton(); Run(2.1f);
+            Hero.DynamicActionButton(); Run(2.1f);
             Equal(z, a.GetBool("idle"));
             Equal(!z, L.UI.LevelFailedPanel.activeSelf);
         }
@@ -202,7 +202,7 @@ public class PlayerJobs
     [Fact] public void Sight()
     {
         Host.Start(1);
-        var e = E(10, 0);
+        var e = EnemyAt(10, 0);
         var pf = new GameObject("Ped") { tag = "Pedestrian" };
         Prefab(pf);
         pf.AddComponent<BoxCollider>();
@@ -210,20 +210,20 @@ public class PlayerJobs
         var pm = new GameObject("PedestrianManager").AddComponent<PedestrianManager>();
         pm.objectsToPool = new[] { pf };
         pm.amountToPool = 2;
-        var n = O("PedestrianNode", 10, 1, 5);
-        O("PedestrianNode", -10, 1, 5); Run(.05f);
-        var s = H.enemiesInSight;
+        var n = Box("PedestrianNode", 10, 1, 5);
+        Box("PedestrianNode", -10, 1, 5); Run(.05f);
+        var s = Hero.enemiesInSight;
         foreach (var det in new[] { false, true })
         {
             True(e.enabled && s.Contains(e.gameObject));
             e.playerDetected = det;
-            M(e, 40, 0);
+            MoveTo(e, 40, 0);
             True(e.enabled == det && !s.Contains(e.gameObject));
-            M(e, 10, 0);
+            MoveTo(e, 10, 0);
         }
         var b = pm.pooledObjects[0].GetComponent<PedestrianBehaviour>();
         True(b.gameObject.activeSelf && b.ParentNode == n && pm.pooledObjects[1].activeSelf);
-        M(b, 40, 0);
+        MoveTo(b, 40, 0);
         True(!b.gameObject.activeSelf && !b.ParentNode);
     }
 
@@ -231,12 +231,12 @@ public class PlayerJobs
     [Fact] public void NearestWithin100()
     {
         Host.Start(1);
-        var f = E(10, -10); Step();
-        H.Firing();
-        M(L.Enemy, 0, -120);
-        Equal(f.gameObject, H.currentFireTarget);
-        M(f, 0, 130);
-        True(!H.currentFireTarget && (int)(H.transform.eulerAngles.y + .5f) == 135);
+        var f = EnemyAt(10, -10); Step();
+        Hero.Firing();
+        MoveTo(L.Enemy, 0, -120);
+        Equal(f.gameObject, Hero.currentFireTarget);
+        MoveTo(f, 0, 130);
+        True(!Hero.currentFireTarget && (int)(Hero.transform.eulerAngles.y + .5f) == 135);
     }
 
     // Rule: knockout if the yaws are within 90, else counter
@@ -246,9 +246,9 @@ public class PlayerJobs
         {
             Host.Start(1);
             L.Enemy.transform.rotation = Quaternion.Euler(0, y, 0);
-            M(L.Enemy, x, z);
-            H.SpecialAttack(); Step();
-            True(S(ko ? "Knockout" : "CounterKnockout"));
+            MoveTo(L.Enemy, x, z);
+            Hero.SpecialAttack(); Step();
+            True(InState(ko ? "Knockout" : "CounterKnockout"));
         }
     }
 
@@ -256,10 +256,10 @@ public class PlayerJobs
     [Fact] public void BladeByAwareness()
     {
         Host.Start(1);
-        var u = E(0, 5);
+        var u = EnemyAt(0, 5);
         L.Enemy.playerDetected = true; Step();
-        H.ThrowBladesFire(); Run(.5f);
-        H.ThrowBladesFire(); Run(.5f);
+        Hero.ThrowBladesFire(); Run(.5f);
+        Hero.ThrowBladesFire(); Run(.5f);
         True(u.isDead && Hp(u) == 0 && Hp(L.Enemy) == 50);
     }
 }

@@ -8,7 +8,7 @@ using DA = HitObjectDamage.DisableAfter;
 
 public class WorldJobs
 {
-	static GameObject O(string n, float x, float z, float s = 1, bool solid = false, float y = 0)
+	static GameObject Box(string n, float x, float z, float s = 1, bool solid = false, float y = 0)
 	{
 		var g = new GameObject(n);
 		g.transform.position = new Vector3(x, y + s / 2, z);
@@ -20,14 +20,14 @@ public class WorldJobs
 		return g;
 	}
 
-	static T K<T>(GameObject p, string n) where T : Component
+	static T Child<T>(GameObject p, string n) where T : Component
 	{
 		var g = new GameObject(n);
 		g.transform.parent = p.transform;
 		return g.AddComponent<T>();
 	}
 
-	static void P(float x, float z)
+	static void MoveHero(float x, float z)
 	{
 		L.Player.transform.position = new Vector3(x, 0, z);
 		Engine.Run(0.1f);
@@ -41,7 +41,7 @@ public class WorldJobs
 		var c = L.Cash.gameObject;
 		var c2 = Object.Instantiate(c, Vector3.right * -3, Quaternion.identity);
 		foreach (var x in new[] { 3, 0, 3, -3 })
-			P(x, 0);
+			MoveHero(x, 0);
 		Assert.True(L.UI.cash_text_UI.GetComponent<Text>().text == "200" && !c.GetComponent<Renderer>().enabled);
 		Engine.Run(1.7f);
 		Assert.True(!c && c2);
@@ -53,8 +53,8 @@ public class WorldJobs
 	{
 		Host.Start(1);
 		var b = L.UI.EnterCarDoor_UI;
-		O("Stop", -10, 0, 4).AddComponent<CarStop>().carDoorButton = b;
-		var car = O("Car", -10, 10, 2, true);
+		Box("Stop", -10, 0, 4).AddComponent<CarStop>().carDoorButton = b;
+		var car = Box("Car", -10, 10, 2, true);
 		car.tag = "PlayerCar";
 		car.GetComponent<Rigidbody>().velocity = Vector3.back * 10;
 		Engine.Run(1);
@@ -73,7 +73,7 @@ public class WorldJobs
 		var r = new GameObject("Car");
 		r.AddComponent<AudioSource>().clip = u.buttonPress;
 		var d = r.AddComponent<CarDoorButton>();
-		var e = K<EnterCar>(r, "Body");
+		var e = Child<EnterCar>(r, "Body");
 		(d.currentCar = e.gameObject).AddComponent<AudioSource>();
 		Engine.Step();
 		d.PickCarLock();
@@ -95,13 +95,13 @@ public class WorldJobs
 	public void Raft()
 	{
 		Host.Start(1);
-		var g = O("Raft", -20, 0, 1, true);
+		var g = Box("Raft", -20, 0, 1, true);
 		var r = g.AddComponent<RaftController>();
 		var a = g.AddComponent<AudioSource>();
 		r.leftStick = L.Stick;
 		r.player = L.Player;
 		r.splashAudio = new[] { L.UI.buttonPress, L.UI.buttonPress };
-		var t = O("Target", -20, 20, 8);
+		var t = Box("Target", -20, 20, 8);
 		t.tag = "LevelCompleteTarget";
 		L.Stick.SetAxis("Vertical", 0.1f);
 		L.Stick.SetAxis("Horizontal", 0.01f);
@@ -147,7 +147,7 @@ public class WorldJobs
 	{
 		Host.Start(1);
 		int n = 0, k = 0;
-		var z = O("Zone", 0, -10, 4).AddComponent<DynamicObjectsZone>();
+		var z = Box("Zone", 0, -10, 4).AddComponent<DynamicObjectsZone>();
 		z.transform.eulerAngles = Vector3.up * 90;
 		z.Requiredcrates = 2;
 		z.TriggerEnterEvents.AddListener(() => n++);
@@ -155,7 +155,7 @@ public class WorldJobs
 		var s = "";
 		for (int i = 0; i < 4; i++)
 		{
-			var g = c[i] = O(new[] { "D_Crate", "Man", "Box", "D_3" }[i], i - 2, -10, 0.5f, true, 6);
+			var g = c[i] = Box(new[] { "D_Crate", "Man", "Box", "D_3" }[i], i - 2, -10, 0.5f, true, 6);
 			g.transform.rotation = Quaternion.Euler(30, 0, 20);
 			if (i == 0)
 				g.AddComponent<Pickup>().ActiveOnDrop.AddListener(() => k++);
@@ -167,9 +167,9 @@ public class WorldJobs
 		Assert.True(s == "0111" && z.crates.Count == 3 && k == 1 && c[2].name == "Box");
 		foreach (var g in z.crates)
 			Assert.True(g.name == "Drop" && g.tag == "Untagged" && g.GetComponent<Rigidbody>().isKinematic && g.transform.up == Vector3.up && g.transform.forward == Vector3.right);
-		P(0, -10);
+		MoveHero(0, -10);
 		Assert.True(L.Hero.dontdrop);
-		P(0, 0);
+		MoveHero(0, 0);
 		Assert.False(L.Hero.dontdrop);
 	}
 
@@ -180,10 +180,10 @@ public class WorldJobs
 		Host.Start(1);
 		var a = new GameObject("A");
 		a.SetActive(false);
-		var t = O("Trig", -10, -10, 2).AddComponent<TriggerActionScript>();
+		var t = Box("Trig", -10, -10, 2).AddComponent<TriggerActionScript>();
 		var ui = t.PointUI = new GameObject("PointUI");
-		var x = K<Text>(ui, "PointText");
-		var nx = K<Image>(ui, "Next").gameObject;
+		var x = Child<Text>(ui, "PointText");
+		var nx = Child<Image>(ui, "Next").gameObject;
 		t.activatorTags = new List<string> { "Player" };
 		t.gameManager = L.GM;
 		t.triggerEnterActionObjects = new[] { a, L.UI.PausePanel };
@@ -192,9 +192,9 @@ public class WorldJobs
 		t.trtriggerExitActionList = new[] { TriggerActionScript.Action.Disable };
 		t.disableOnTriggerExit = true;
 		t.PointText = new[] { "p0", "p1" };
-		P(-10, -10);
+		MoveHero(-10, -10);
 		Assert.True(a.activeSelf && L.UI.PausePanel.activeSelf && L.Motor.timeScale == 0);
-		P(0, 0);
+		MoveHero(0, 0);
 		t.UpdatePointText();
 		t.UpdatePointText();
 		Assert.False(a.activeSelf || t.gameObject.activeSelf || nx.activeSelf || x.text != "p1");
@@ -206,15 +206,15 @@ public class WorldJobs
 	{
 		Host.Start(1);
 		int i = 0;
-		var t = O("Story", -10, -10, 2).AddComponent<TriggerActionScript_Old>();
+		var t = Box("Story", -10, -10, 2).AddComponent<TriggerActionScript_Old>();
 		var s = t.gameObject.AddComponent<AudioSource>();
 		s.clip = L.UI.buttonPress;
 		var ui = t.PointUI = new GameObject("PointUI");
-		var at = K<AutoType>(ui, "PointText");
+		var at = Child<AutoType>(ui, "PointText");
 		var x = at.gameObject.AddComponent<Text>();
-		var nx = K<Button>(ui, "Next");
-		var ok = K<Image>(ui, "OK");
-		var sk = K<Image>(ui, "Skip");
+		var nx = Child<Button>(ui, "Next");
+		var ok = Child<Image>(ui, "OK");
+		var sk = Child<Image>(ui, "Skip");
 		t.activatorTags = new List<string> { "Player" };
 		t.PointText = new[] { "Hello", "World!" };
 		t.TriggerEnter_Events.AddListener(() => i++);
@@ -224,9 +224,9 @@ public class WorldJobs
 		Engine.Run(0.25f);
 		Assert.True(x.text == "Hello" && nx.interactable && ok.enabled && !sk.enabled);
 		Time.timeScale = 1;
-		P(-10, -10);
+		MoveHero(-10, -10);
 		Assert.True(i == 1 && s.isPlaying);
-		P(0, 0);
+		MoveHero(0, 0);
 		t.UpdatePointText();
 		t.skipbutton();
 		Engine.Run(0.13f);
@@ -238,14 +238,14 @@ public class WorldJobs
 	public void ScriptedZones()
 	{
 		Host.Start(1);
-		var d = O("VanZone", -20, 0, 4).AddComponent<DestroyObjectCollision>();
-		var v = O("Van", -20, 0, 2, true);
-		var r = O("Rot", -20, 20, 4).AddComponent<Rotate_Axis>();
+		var d = Box("VanZone", -20, 0, 4).AddComponent<DestroyObjectCollision>();
+		var v = Box("Van", -20, 0, 2, true);
+		var r = Box("Rot", -20, 20, 4).AddComponent<Rotate_Axis>();
 		r.y = 90;
 		r.changeRotation = r.isNPCAlone = true;
-		var c = O("Cousin1", -20, 20, 1, true);
+		var c = Box("Cousin1", -20, 20, 1, true);
 		var npc = c.AddComponent<NPCScript>();
-		O("Fail", 20, 0, 4).AddComponent<EnemyLevelFail>();
+		Box("Fail", 20, 0, 4).AddComponent<EnemyLevelFail>();
 		Engine.Run(0.1f);
 		Assert.False(v || d.GetComponent<Collider>().enabled);
 		Assert.True(c.transform.forward == Vector3.right && c.GetComponent<Rigidbody>().isKinematic && !npc.levelFailIfKilled);
@@ -260,7 +260,7 @@ public class WorldJobs
 	public void Props()
 	{
 		Host.Start(1);
-		var p = O("Barrel", 0, -3);
+		var p = Box("Barrel", 0, -3);
 		p.tag = "ObjectHit";
 		var h = p.AddComponent<HitObjectDamage>();
 		h.useFX = h.isIncrementDestroyedObjects = true;
