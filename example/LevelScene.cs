@@ -286,6 +286,7 @@ public static class LevelScene
         if (parent != null)
             go.transform.parent = parent.transform;
         go.transform.localPosition = position;
+        go.transform.localRotation = Quaternion.identity;
         go.SetActive(active);
         return go;
     }
