@@ -95,11 +95,9 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public string lastPlayed { get; private set; }
-
+        // Nothing is animated here.
         public void Play(string animation)
         {
-            lastPlayed = animation;
         }
     }
 }

@@ -6,10 +6,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
-        Escape,
-        Space,
-        Return,
         K
     }
 
