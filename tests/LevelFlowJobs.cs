@@ -37,10 +37,14 @@ public class LevelFlowJobs
 	{
 		Host.Start(1);
 		var c = PlayerCam.GetComponent<Camera>();
-		Engine.Step(); Assert.True(UI.levelTitle.activeSelf && !UI.CutSceneSamaan.activeSelf);
-		Engine.Run(2.6f); Assert.True(UI.levelTitle.GetComponent<AudioSource>().isPlaying);
-		Engine.Run(0.5f); Assert.False(UI.levelTitle.activeSelf || UI.FadePanel.activeSelf || c.enabled);
-		Engine.Run(2f); Assert.True(UI.FadePanel.activeSelf && c.enabled && UI.Tutorial_Intro_Panel.activeSelf);
+		Engine.Step();
+		Assert.True(UI.levelTitle.activeSelf && !UI.CutSceneSamaan.activeSelf);
+		Engine.Run(2.6f);
+		Assert.True(UI.levelTitle.GetComponent<AudioSource>().isPlaying);
+		Engine.Run(0.5f);
+		Assert.False(UI.levelTitle.activeSelf || UI.FadePanel.activeSelf || c.enabled);
+		Engine.Run(2f);
+		Assert.True(UI.FadePanel.activeSelf && c.enabled && UI.Tutorial_Intro_Panel.activeSelf);
 	}
 
 	// B2: two intro cutscenes, one text of each kind
@@ -54,13 +58,20 @@ public class LevelFlowJobs
 		var t = Cutscenes.cutscenes_Texts_Cam[0];
 		var b = Cutscenes.cutscenes_Texts_Black[0];
 		var f = UI.FadePanel;
-		Engine.Run(5.1f); Assert.True(s[0].activeSelf && !e.activeSelf);
-		Engine.Run(0.3f); Assert.True(e.activeSelf && !t.activeSelf);
-		Engine.Run(1f); Assert.True(t.activeSelf && s[0].GetComponent<AudioSource>().isPlaying && f.activeSelf);
-		Engine.Run(4.5f); Assert.False(t.activeSelf || f.activeSelf || b.activeSelf);
-		Engine.Run(2f); Assert.True(b.activeSelf);
-		Engine.Run(2f); Assert.True(s[1].activeSelf && f.activeSelf && !b.activeSelf && !s[0].activeSelf);
-		Engine.Run(9.3f); Assert.False(s[1].activeSelf || t.activeSelf || b.activeSelf);
+		Engine.Run(5.1f);
+		Assert.True(s[0].activeSelf && !e.activeSelf);
+		Engine.Run(0.3f);
+		Assert.True(e.activeSelf && !t.activeSelf);
+		Engine.Run(1f);
+		Assert.True(t.activeSelf && s[0].GetComponent<AudioSource>().isPlaying && f.activeSelf);
+		Engine.Run(4.5f);
+		Assert.False(t.activeSelf || f.activeSelf || b.activeSelf);
+		Engine.Run(2f);
+		Assert.True(b.activeSelf);
+		Engine.Run(2f);
+		Assert.True(s[1].activeSelf && f.activeSelf && !b.activeSelf && !s[0].activeSelf);
+		Engine.Run(9.3f);
+		Assert.False(s[1].activeSelf || t.activeSelf || b.activeSelf);
 		Restored();
 	}
 
@@ -80,14 +91,19 @@ public class LevelFlowJobs
 		k.TRot_Coordinates = new[] { Vector3.zero, new Vector3(0, 40, 0), new Vector3(0, 80, 0) };
 		k.TPos_Duration = k.TRot_Duration = new[] { 0f, 2f, 1f };
 		k.UseDefaultDuration = false;
-		Engine.Run(6.5f); Assert.InRange(x.localPosition.z, 1, 9);
-		Engine.Run(1f); Assert.True(t.activeSelf);
+		Engine.Run(6.5f);
+		Assert.InRange(x.localPosition.z, 1, 9);
+		Engine.Run(1f);
+		Assert.True(t.activeSelf);
 		Assert.InRange(x.localPosition.y, 1, 9);
 		Assert.InRange(x.localEulerAngles.y, 44, 76);
-		Engine.Run(1f); Assert.Equal(new Vector3(0, 10, 10), x.localPosition);
+		Engine.Run(1f);
+		Assert.Equal(new Vector3(0, 10, 10), x.localPosition);
 		Assert.Equal(80, x.localEulerAngles.y, 3);
-		Engine.Run(3.3f); Assert.False(t.activeSelf || PlayerCam.GetComponent<Camera>().enabled || !s.activeSelf);
-		Engine.Run(0.4f); Assert.False(s.activeSelf);
+		Engine.Run(3.3f);
+		Assert.False(t.activeSelf || PlayerCam.GetComponent<Camera>().enabled || !s.activeSelf);
+		Engine.Run(0.4f);
+		Assert.False(s.activeSelf);
 		Restored();
 	}
 
@@ -102,11 +118,14 @@ public class LevelFlowJobs
 		Assert.True(UI.PausePanel.activeSelf && !UI.controls.activeSelf);
 		Assert.Single(ConsoliAds.Instance.Requests, "Interstitial 3");
 		UI.ResumeGame();
-		Engine.Run(0.6f); Assert.Equal((1f, 1f), (Time.timeScale, Motor.timeScale));
+		Engine.Run(0.6f);
+		Assert.Equal((1f, 1f), (Time.timeScale, Motor.timeScale));
 		Assert.True(UI.controls.activeSelf && !UI.PausePanel.activeSelf);
 		var l = Go("CarCamera").AddComponent<AudioListener>();
-		UI.PauseGame(); Assert.False(l.enabled);
-		UI.ResumeGame(); Assert.True(l.enabled);
+		UI.PauseGame();
+		Assert.False(l.enabled);
+		UI.ResumeGame();
+		Assert.True(l.enabled);
 	}
 
 	// B5: level complete, then next level, the game's end at scene 8, restart, main menu
@@ -120,19 +139,24 @@ public class LevelFlowJobs
 		Assert.Equal(2, PlayerPrefs.GetInt("LevelsUnlocked"));
 		Assert.Single(ConsoliAds.Instance.Requests, "Interstitial 4");
 		UI.LoadNextLevel();
-		Engine.Run(1.1f); Assert.True(UI.loading.activeSelf && MainMenuController.selectionshow);
-		Engine.Run(10f); Assert.Equal(0, Application.loadedLevel);
+		Engine.Run(1.1f);
+		Assert.True(UI.loading.activeSelf && MainMenuController.selectionshow);
+		Engine.Run(10f);
+		Assert.Equal(0, Application.loadedLevel);
 		Engine.Load(8);
 		MainMenuController.selectionshow = false;
 		UI.LoadNextLevel();
-		Engine.Run(9.1f); Assert.True(Application.loadedLevel == 0 && !MainMenuController.selectionshow);
+		Engine.Run(9.1f);
+		Assert.True(Application.loadedLevel == 0 && !MainMenuController.selectionshow);
 		Engine.Load(3);
 		var u = UI;
 		u.Restart();
-		Engine.Step(); Assert.True(Application.loadedLevel == 3 && u != UI);
+		Engine.Step();
+		Assert.True(Application.loadedLevel == 3 && u != UI);
 		MainMenuController.selectionshow = true;
 		UI.GoToMainMenu();
-		Engine.Step(); Assert.True(Application.loadedLevel == 0 && !MainMenuController.selectionshow);
+		Engine.Step();
+		Assert.True(Application.loadedLevel == 0 && !MainMenuController.selectionshow);
 	}
 
 	// B6: level failed after a delay
@@ -142,8 +166,10 @@ public class LevelFlowJobs
 		Host.Start(1);
 		Engine.Step();
 		GM.StartCoroutine("LevelFailed", 2);
-		Engine.Run(1.9f); Assert.False(UI.LevelFailedPanel.activeSelf);
-		Engine.Run(0.2f); Assert.True(UI.LevelFailedPanel.activeSelf && !UI.InGameUI.activeSelf && !UI.vehicleControls.activeSelf);
+		Engine.Run(1.9f);
+		Assert.False(UI.LevelFailedPanel.activeSelf);
+		Engine.Run(0.2f);
+		Assert.True(UI.LevelFailedPanel.activeSelf && !UI.InGameUI.activeSelf && !UI.vehicleControls.activeSelf);
 		Assert.Single(ConsoliAds.Instance.Requests, "Interstitial 5");
 	}
 
@@ -153,10 +179,13 @@ public class LevelFlowJobs
 	{
 		Host.Start(1);
 		var x = Clock.TimerText.GetComponent<Text>();
-		Engine.Step(); Assert.Equal("04:59", x.text);
-		Engine.Run(1f); Assert.Equal("04:58", x.text);
+		Engine.Step();
+		Assert.Equal("04:59", x.text);
+		Engine.Run(1f);
+		Assert.Equal("04:58", x.text);
 		Clock.AddTime();
-		Engine.Step(); Assert.Equal("07:28", x.text);
+		Engine.Step();
+		Assert.Equal("07:28", x.text);
 	}
 
 	// B8: drive input switch, there and back
@@ -190,13 +219,20 @@ public class LevelFlowJobs
 		var c = e.CutSceneCam = Go("CutCam", false);
 		e.ItemsToDisable = new[] { Go("I1"), Go("I2") };
 		g.SetActive(true);
-		Engine.Step(); Assert.False(Motor.receiveLeftStickInput || UI.InGameUI.activeSelf || GM.minimapCam.GetComponent<GUIManager>().enabled || e.ItemsToDisable.Any(i => i.activeSelf));
-		Engine.Run(1.9f); Assert.False(UI.FadePanel.activeSelf || c.activeSelf);
-		Engine.Run(0.2f); Assert.True(c.activeSelf && !PlayerCam.activeSelf);
-		Engine.Run(2f); Assert.True(UI.FadePanel.activeSelf && !a.enabled && !t[1].isPlaying);
-		Engine.Run(1f); Assert.True(a.enabled && s.enabled && v.enabled && t.All(i => i.isPlaying) && !p.enabled);
-		Engine.Run(8f); Assert.True(p.enabled);
-		Engine.Run(8f); Assert.True(UI.LevelCompletePanel.activeSelf);
+		Engine.Step();
+		Assert.False(Motor.receiveLeftStickInput || UI.InGameUI.activeSelf || GM.minimapCam.GetComponent<GUIManager>().enabled || e.ItemsToDisable.Any(i => i.activeSelf));
+		Engine.Run(1.9f);
+		Assert.False(UI.FadePanel.activeSelf || c.activeSelf);
+		Engine.Run(0.2f);
+		Assert.True(c.activeSelf && !PlayerCam.activeSelf);
+		Engine.Run(2f);
+		Assert.True(UI.FadePanel.activeSelf && !a.enabled && !t[1].isPlaying);
+		Engine.Run(1f);
+		Assert.True(a.enabled && s.enabled && v.enabled && t.All(i => i.isPlaying) && !p.enabled);
+		Engine.Run(8f);
+		Assert.True(p.enabled);
+		Engine.Run(8f);
+		Assert.True(UI.LevelCompletePanel.activeSelf);
 	}
 
 	// Rule: LevelsUnlocked raised only when stored <= scene < 8
@@ -222,11 +258,14 @@ public class LevelFlowJobs
 		foreach (var (v, w) in new[] { (125.7f, "02:05"), (60f, "00:59"), (3600.5f, "60:00"), (1.01f, "00:00") })
 		{
 			Clock.Level_clockTime = v;
-			Engine.Step(); Assert.Equal(w, x.text);
+			Engine.Step();
+			Assert.Equal(w, x.text);
 		}
 		Assert.False(Clock.allowTimer);
-		Engine.Run(1.9f); Assert.False(UI.LevelFailedPanel.activeSelf);
-		Engine.Run(5f); Assert.True(UI.LevelFailedPanel.activeSelf);
+		Engine.Run(1.9f);
+		Assert.False(UI.LevelFailedPanel.activeSelf);
+		Engine.Run(5f);
+		Assert.True(UI.LevelFailedPanel.activeSelf);
 		Assert.Single(ConsoliAds.Instance.Requests, "Interstitial 5");
 	}
 
@@ -238,10 +277,12 @@ public class LevelFlowJobs
 		{
 			Cut(n);
 			var s = Cutscenes.Intro_CutScenes;
-			Engine.Run(4.9f + 9.3f * n); Assert.True(s[n - 1].activeSelf && !UI.Tutorial_Intro_Panel.activeSelf);
+			Engine.Run(4.9f + 9.3f * n);
+			Assert.True(s[n - 1].activeSelf && !UI.Tutorial_Intro_Panel.activeSelf);
 			Engine.Run(0.4f);
 			Restored();
-			Engine.Run(10f); Assert.True(UI.Tutorial_Intro_Panel.activeSelf && n == Cutscenes.currentCutScene && !s.Any(i => i.activeSelf));
+			Engine.Run(10f);
+			Assert.True(UI.Tutorial_Intro_Panel.activeSelf && n == Cutscenes.currentCutScene && !s.Any(i => i.activeSelf));
 		}
 	}
 }
