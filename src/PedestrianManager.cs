@@ -32,7 +32,7 @@ public class PedestrianManager : MonoBehaviour
 	}
 
 	// Returns the first inactive pedestrian, or null when all are out.
-	public GameObject GetPooledObject ()
+	GameObject GetPooledObject ()
 	{
 		for (int i = 0; i < pooledObjects.Count; i++)
 		{
