@@ -37,11 +37,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
             if (clip != null && isActiveAndEnabled)
             {
                 shotLeft = Math.Max(shotLeft, clip.length);
@@ -57,7 +52,8 @@ namespace UnityEngine
         {
             if (enabled)
             {
-                float t = Time.deltaTime * Math.Abs(pitch);
+                // Sound plays in real time, whatever Time.timeScale is.
+                float t = Time.unscaledDeltaTime * Math.Abs(pitch);
                 clipLeft -= t;
                 shotLeft -= t;
             }

@@ -48,9 +48,9 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
+            return gameObject.GetComponentsInChildren<T>();
         }
 
         public T GetComponentInParent<T>()
@@ -58,9 +58,9 @@ namespace UnityEngine
             return gameObject.GetComponentInParent<T>();
         }
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
-            gameObject.SendMessage(methodName, value);
+            gameObject.SendMessage(methodName);
         }
 
         // Ticks a built-in component once a frame, after Update, coroutines and Invokes.

@@ -477,7 +477,8 @@ namespace UnityEngine
         static bool IsSerializedClass(Type t)
         {
             return t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-                && !(t.Namespace ?? "").StartsWith("System") && t.IsDefined(typeof(SerializableAttribute), false);
+                && !(t.Namespace ?? "").StartsWith("System")
+                && (t.IsDefined(typeof(SerializableAttribute), false) || typeof(Events.UnityEvent).IsAssignableFrom(t));
         }
 
         // A deep copy of the object's tree; references into the tree point at the copy.

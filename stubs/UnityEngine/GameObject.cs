@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -100,12 +96,12 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
             foreach (GameObject go in Engine.Tree(this))
             {
-                if (includeInactive || go.activeInHierarchy)
+                if (go.activeInHierarchy)
                     found.AddRange(go.GetComponents<T>());
             }
             return found.ToArray();
@@ -127,9 +123,9 @@ namespace UnityEngine
             return tag == value;
         }
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
-            Engine.Send(this, methodName, value);
+            Engine.Send(this, methodName, null);
         }
 
         // Active objects only; "a/b" walks a path of children.
