@@ -162,14 +162,7 @@ public static class LevelScene
     // The hero: Invector controller, combat, jetpack, and the zones and parts the scripts reach.
     static void BuildPlayer()
     {
-        Player = Make("Player");
-        Player.tag = "Player";
-        Player.AddComponent<Rigidbody>();
-        CapsuleCollider body = Player.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0f, 1f, 0f);
-        body.radius = 0.4f;
-        Player.AddComponent<Animator>();
-        Player.AddComponent<AudioSource>();
+        Player = Character("Player", Vector3.zero);
         Motor = Player.AddComponent<vTopDownController>();
         Player.AddComponent<vMeleeManager>();
         GameObject hips = Make("mixamorig:Hips", Player, true, new Vector3(0f, 1f, 0f));
@@ -252,15 +245,8 @@ public static class LevelScene
     // A melee enemy facing the hero, awake, with the parts EnemyAI and the blades reach.
     static void BuildEnemy(Vector3 position)
     {
-        GameObject go = Make("Enemy", null, true, position);
-        go.tag = "Enemy";
+        GameObject go = Character("Enemy", position);
         go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        go.AddComponent<Rigidbody>();
-        CapsuleCollider body = go.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0f, 1f, 0f);
-        body.radius = 0.4f;
-        go.AddComponent<Animator>();
-        go.AddComponent<AudioSource>();
         NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
         agent.speed = 3f;
         agent.stoppingDistance = 1.2f;
@@ -278,6 +264,20 @@ public static class LevelScene
         Enemy.forearm = Make("mixamorig:RightForeArm", hips, true, new Vector3(0.25f, 0.3f, 0.3f));
         Box(Enemy.forearm, Vector3.zero, new Vector3(0.15f, 0.15f, 0.5f), true);
         Enemy.forearm.AddComponent<HitCheck>().damage = 10;
+    }
+
+    // A body tagged by its name: Rigidbody, capsule, Animator and AudioSource, as the hero and the enemy have.
+    static GameObject Character(string name, Vector3 position)
+    {
+        GameObject go = Make(name, null, true, position);
+        go.tag = name;
+        go.AddComponent<Rigidbody>();
+        CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+        body.center = new Vector3(0f, 1f, 0f);
+        body.radius = 0.4f;
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        return go;
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true, Vector3 position = default(Vector3))
