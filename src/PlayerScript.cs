@@ -223,10 +223,10 @@ public class PlayerScript : MonoBehaviour {
 		if(vtdc.currentHealth > 0){
 			if (saz.currentTarget) {			
 				gameObject.transform.LookAt (saz.currentTarget.transform);
-				// Raw yaw angles are compared in degrees. With the hero at 100 and the target at
-				// 150 they are within 90, so the hero is behind the target and a knockout runs;
-				// otherwise the counter move runs.
-				if (saz.currentTarget.transform.localEulerAngles.y <= transform.localEulerAngles.y + 90 && saz.currentTarget.transform.localEulerAngles.y >= transform.localEulerAngles.y - 90){
+				// Yaw angles are compared by their wrapped difference in degrees. With the hero at
+				// 100 and the target at 150, or at 344 and 10, they are within 90, so the hero is
+				// behind the target and a knockout runs; otherwise the counter move runs.
+				if (Mathf.Abs (Mathf.DeltaAngle (transform.localEulerAngles.y, saz.currentTarget.transform.localEulerAngles.y)) <= 90){
 					KnockOutAttackStart ();
 				} else {
 					CounterKnockOutAttack ();
@@ -431,12 +431,14 @@ public class PlayerScript : MonoBehaviour {
 				isAttacking = true;
 				vtdc.receiveLeftStickInput = false;
 				vtdc.SetMelee2Start();
+				CancelInvoke ("Melee1End");
 
 				Invoke ("Melee2End", 3f);
 			} else if (animator.GetCurrentAnimatorStateInfo (0).IsName ("SwordAttackB")) {
 				isAttacking = true;
 				vtdc.receiveLeftStickInput = false;
 				vtdc.SetMelee3Start();
+				CancelInvoke ("Melee2End");
 				Invoke ("Melee3End", 4f);
 			}
 

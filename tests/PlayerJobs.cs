@@ -152,7 +152,7 @@ public class PlayerJobs
 		True(Free);
 	}
 
-	// D6: melee combo; the sword hurts in a hit, once per .4 s
+	// D6: melee combo, C whole; the sword hurts in a hit, once per .4 s
 	[Fact]
 	public void Melee()
 	{
@@ -177,7 +177,9 @@ public class PlayerJobs
 		Equal(new[] { 100f, 50f, 50f, 0f }, hp);
 		Hero.SwordAttackSound();
 		True(Hero.GetComponent<AudioSource>().isPlaying);
-		Run(3.5f);
+		Run(2.5f);
+		True(InState("SwordAttackC") && Hero.isAttacking);
+		Run(1);
 		True(Free && !Hero.isAttacking);
 	}
 
@@ -282,11 +284,11 @@ public class PlayerJobs
 		True(!Hero.currentFireTarget && (int)(Hero.transform.eulerAngles.y + .5f) == 135);
 	}
 
-	// Rule: knockout if the yaws are within 90, else counter
+	// Rule: knockout if the yaws are within 90 (across north too), else counter
 	[Fact]
 	public void BehindOrFront()
 	{
-		foreach (var (x, z, y, ko) in new[] { (0f, 1.2f, 0f, true), (0f, 1.2f, 180f, false), (1f, .58f, 140f, true) })
+		foreach (var (x, z, y, ko) in new[] { (0f, 1.2f, 0f, true), (0f, 1.2f, 180f, false), (1f, .58f, 140f, true), (-.33f, 1.15f, 10f, true) })
 		{
 			Host.Start(1);
 			L.Enemy.transform.rotation = Quaternion.Euler(0, y, 0);
