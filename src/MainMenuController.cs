@@ -89,10 +89,15 @@ public class MainMenuController : MonoBehaviour
             LowQ();
         }
 
-        // Skipped when another scene sets selectionshow, presumably to open straight on level
-        // select.
+        // When another scene sets selectionshow, the menu opens straight on level select, so the
+        // level-select items open instead of the main items.
         if(selectionshow==false)
         MainCall();
+        else
+        for (int i = 0; i < LSItems.Length; i++)
+        {
+            LSItems[i].GetComponent<PlayUIAnim>().Invoke("PlayAnim", LSItems[i].GetComponent<PlayUIAnim>().delay);
+        }
 
         // LevelsUnlocked must not exceed allLevels.Length, or this indexes past the array.
         for (int i = 0; i < LevelsUnlocked; i++)

@@ -47,7 +47,7 @@ public class MenuJobs
 		Assert.False(l.gameObject.activeSelf || LevelOpen(1));
 	}
 
-	// A2: back from a level: level select, rate-us at 3
+	// A2: back from a level: level select with its items, rate-us at 3
 	[Fact]
 	public void BackFromLevel()
 	{
@@ -55,6 +55,13 @@ public class MenuJobs
 		Assert.False(M.Loading.gameObject.activeSelf || m.MMPanel.activeSelf);
 		Assert.True(m.LSPanel.activeInHierarchy && m.RateUsPanel.activeSelf);
 		Assert.Contains("Interstitial 1", Ads);
+		Engine.Run(0.3f);
+		Assert.True(m.LSItems[0].activeSelf && m.LSItems[1].activeSelf);
+		m.BackToMM();
+		Engine.Run(1.5f);
+		m.PlayButton();
+		Engine.Run(5.5f);
+		Assert.True(m.LSItems[0].activeSelf && m.LSItems[1].activeSelf);
 	}
 
 	// A3: menu start: levels, quality buttons, items in
