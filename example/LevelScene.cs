@@ -148,7 +148,9 @@ public static class LevelScene
         UI.LevelCompletePanel = Panel("LevelCompletePanel", canvas);
         UI.LevelFailedPanel = Panel("LevelFailedPanel", canvas);
         UI.LevelEnd_Panel = Make("LevelEndPanel", canvas, false);
+        // The fade starts open (black): the intro's first fade call reveals the level.
         UI.FadePanel = Panel("FadePanel", canvas);
+        UI.FadePanel.SetActive(true);
         UI.FadePanel.AddComponent<Image>().color = new Color(0f, 0f, 0f);
         UI.unityad = Make("UnityAd", canvas, false);
 
@@ -202,6 +204,7 @@ public static class LevelScene
 
         // Trigger zones: special attack / pick-up reach in front, and the sight that wakes enemies.
         GameObject zone = Make("SpecialAttackZone", Player);
+        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
         Box(zone, new Vector3(0f, 1f, 1f), new Vector3(1.5f, 2f, 1.5f), true);
         Zone = zone.AddComponent<SpecialAttackZoneScript>();
         Zone.targetTags = new List<string> { "Enemy" };

@@ -53,6 +53,7 @@ public static class Program
         Check(LevelScene.PlayerCam.GetComponent<Camera>().enabled && ui.Tutorial_Intro_Panel.activeSelf, "player camera on, tutorial shown");
         ui.Tutorial_Intro_Panel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
         Engine.Run(0.6f);
+        Check(!ui.FadePanel.activeSelf && !ui.Tutorial_Intro_Panel.activeSelf, "fade lifted, tutorial closed");
 
         Console.WriteLine("== Cash pickup");
         Rigidbody body = LevelScene.Player.GetComponent<Rigidbody>();
@@ -82,7 +83,7 @@ public static class Program
         Console.WriteLine("== Next level: back to level select");
         ui.LoadNextLevel();
         Engine.Run(11.5f);
-        Check(Application.loadedLevel == 0 && MenuScene.Menu.LSPanel.activeSelf, "menu opened on level select");
+        Check(Application.loadedLevel == 0 && MenuScene.Menu.LSPanel.activeSelf && MenuScene.Menu.LSItems[1].activeSelf, "menu opened on level select, with its items");
 
         Console.WriteLine("== Ad requests: " + string.Join(", ", ConsoliAds.Instance.Requests));
         Console.WriteLine(failures == 0 ? "Session played to its end." : failures + " step(s) of the session failed.");

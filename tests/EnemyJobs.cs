@@ -66,20 +66,20 @@ public class EnemyJobs
 		Equal(90f, Hp);
 	}
 
-	// E2: armed enemy aims, fires a burst of three, then single shots
+	// E2: armed enemy in front aims, fires a burst of three, then single shots
 	[Fact]
 	public void E2_Armed()
 	{
 		Host.Start(1);
 		var t = Enemy.transform;
-		t.position = At(0, -8);
-		t.rotation = Quaternion.identity;
+		t.position = At(0, 10);
 		var w = Enemy.gameObject.AddComponent<WeaponManagerScript>();
 		w.muzzleFlash = Go("Flash", false);
 		var o = w.fireRaycastOrigin = Go("Muzzle").transform;
 		o.parent = t;
 		o.localPosition = new Vector3(0, 1.2f, 0.5f);
-		Enemy.GetComponent<NavMeshAgent>().stoppingDistance = 5;
+		o.localRotation = Quaternion.identity;
+		Enemy.GetComponent<NavMeshAgent>().stoppingDistance = 10;
 		Enemy.autoTargetPlayer = true;
 		Run(1.5f);
 		True(Flag(Enemy, "Aim") && w.muzzleFlash.activeSelf);

@@ -28,7 +28,7 @@ public class LevelFlowJobs
 		var m = GM.AudioManager.transform;
 		Assert.True(m.Find("BGMusic").GetComponent<TweenVolume>().enabled && m.Find("BGAudio").gameObject.activeSelf
 			&& PlayerCam.GetComponent<Camera>().enabled && UI.Tutorial_Intro_Panel.activeSelf
-			&& GM.minimapCam.GetComponent<GUIManager>().enabled && !UI.CutSceneSamaan.activeSelf);
+			&& GM.minimapCam.GetComponent<GUIManager>().enabled && !UI.CutSceneSamaan.activeSelf && !UI.FadePanel.activeSelf);
 	}
 
 	// B1: level intro without cutscene
@@ -42,9 +42,9 @@ public class LevelFlowJobs
 		Engine.Run(2.6f);
 		Assert.True(UI.levelTitle.GetComponent<AudioSource>().isPlaying);
 		Engine.Run(0.5f);
-		Assert.False(UI.levelTitle.activeSelf || UI.FadePanel.activeSelf || c.enabled);
-		Engine.Run(2f);
-		Assert.True(UI.FadePanel.activeSelf && c.enabled && UI.Tutorial_Intro_Panel.activeSelf);
+		Assert.True(!UI.levelTitle.activeSelf && UI.FadePanel.activeSelf && !c.enabled);
+		Engine.Run(2.5f);
+		Assert.True(!UI.FadePanel.activeSelf && c.enabled && UI.Tutorial_Intro_Panel.activeSelf);
 	}
 
 	// B2: two intro cutscenes, one text of each kind
@@ -63,13 +63,13 @@ public class LevelFlowJobs
 		Engine.Run(0.3f);
 		Assert.True(e.activeSelf && !t.activeSelf);
 		Engine.Run(1f);
-		Assert.True(t.activeSelf && s[0].GetComponent<AudioSource>().isPlaying && f.activeSelf);
+		Assert.True(t.activeSelf && s[0].GetComponent<AudioSource>().isPlaying && !f.activeSelf);
 		Engine.Run(4.5f);
-		Assert.False(t.activeSelf || f.activeSelf || b.activeSelf);
+		Assert.True(!t.activeSelf && f.activeSelf && !b.activeSelf);
 		Engine.Run(2f);
 		Assert.True(b.activeSelf);
 		Engine.Run(2f);
-		Assert.True(s[1].activeSelf && f.activeSelf && !b.activeSelf && !s[0].activeSelf);
+		Assert.True(s[1].activeSelf && !f.activeSelf && !b.activeSelf && !s[0].activeSelf);
 		Engine.Run(9.3f);
 		Assert.False(s[1].activeSelf || t.activeSelf || b.activeSelf);
 		Restored();
@@ -222,11 +222,11 @@ public class LevelFlowJobs
 		Engine.Step();
 		Assert.False(Motor.receiveLeftStickInput || UI.InGameUI.activeSelf || GM.minimapCam.GetComponent<GUIManager>().enabled || e.ItemsToDisable.Any(i => i.activeSelf));
 		Engine.Run(1.9f);
-		Assert.False(UI.FadePanel.activeSelf || c.activeSelf);
+		Assert.True(UI.FadePanel.activeSelf && !c.activeSelf);
 		Engine.Run(0.2f);
 		Assert.True(c.activeSelf && !PlayerCam.activeSelf);
-		Engine.Run(2f);
-		Assert.True(UI.FadePanel.activeSelf && !a.enabled && !t[1].isPlaying);
+		Engine.Run(2.6f);
+		Assert.True(!UI.FadePanel.activeSelf && !a.enabled && !t[1].isPlaying);
 		Engine.Run(1f);
 		Assert.True(a.enabled && s.enabled && v.enabled && t.All(i => i.isPlaying) && !p.enabled);
 		Engine.Run(8f);
@@ -279,7 +279,7 @@ public class LevelFlowJobs
 			var s = Cutscenes.Intro_CutScenes;
 			Engine.Run(4.9f + 9.3f * n);
 			Assert.True(s[n - 1].activeSelf && !UI.Tutorial_Intro_Panel.activeSelf);
-			Engine.Run(0.4f);
+			Engine.Run(0.7f);
 			Restored();
 			Engine.Run(10f);
 			Assert.True(UI.Tutorial_Intro_Panel.activeSelf && n == Cutscenes.currentCutScene && !s.Any(i => i.activeSelf));
