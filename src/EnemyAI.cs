@@ -109,10 +109,11 @@ public class EnemyAI : MonoBehaviour
             if (!wms)
             {
                 animator.SetBool("FightStance", true);
-                // The flag is never cleared, so the punch loop starts only once per enemy.
+                // The flag is cleared when the player leaves reach, so the punch loop starts once
+                // per approach.
                 if (!inFightingStance)
                 {
-                    StartCoroutine(StartPunching());
+                    StartCoroutine("StartPunching");
                     inFightingStance = true;
                 }
             }
@@ -142,9 +143,9 @@ public class EnemyAI : MonoBehaviour
             if (!wms)
             {
                 animator.SetBool("FightStance", false);
-                // A new coroutine instance is passed here, not the running one, so the punch loop
-                // keeps going.
-                StopCoroutine(StartPunching());
+                // Stopped by name, so the running punch loop ends.
+                StopCoroutine("StartPunching");
+                inFightingStance = false;
             }
             else
             {
@@ -189,7 +190,7 @@ public class EnemyAI : MonoBehaviour
             animator.SetTrigger("Punch");
             yield return new WaitForSeconds(reHitTime);
             animator.SetTrigger("HitStick");
-            StartCoroutine(StartPunching());
+            StartCoroutine("StartPunching");
         }
     }
 
@@ -315,7 +316,7 @@ public class EnemyAI : MonoBehaviour
 
         if (hm.health <= 0)
         {
-            StopCoroutine(StartPunching());
+            StopCoroutine("StartPunching");
             hitting = false;
             hm.health = 0;
 

@@ -51,8 +51,9 @@ public class FlyBehaviour : GenericBehaviour {
 
 	void Update()
 	{
-			// The toggle is ignored while the "LandHigh" animator flag is set.
-			if (CrossPlatformInputManager.GetButtonDown("Fly") && !anim.GetBool("LandHigh")) {
+			// The toggle is ignored while the "LandHigh" animator flag is set. If the behaviour
+			// manager has given control to another behaviour, flight is switched off as by the toggle.
+			if ((CrossPlatformInputManager.GetButtonDown("Fly") && !anim.GetBool("LandHigh")) || (fly && !behaviourManager.IsCurrentBehaviour (this.behaviourCode))) {
 				fly = !fly;
 
 			vtdc.enabled = !fly;
@@ -77,9 +78,6 @@ public class FlyBehaviour : GenericBehaviour {
 				}
 		}
 		
-		// If the behaviour manager has given control to another behaviour, flight is switched off
-		// even though the toggle was on.
-		fly = (fly && behaviourManager.IsCurrentBehaviour (this.behaviourCode));
 		anim.SetBool(flyBool, fly);
 	}
 

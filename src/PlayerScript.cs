@@ -145,9 +145,13 @@ public class PlayerScript : MonoBehaviour {
 		{
 			isGunEquipped = false;
 			SpecialAttack_Button.SetActive (true);
-			Attack_Button.SetActive (true);
+			Attack_Button.SetActive (weaponState == WeaponState.None);
 			CrouchButton.SetActive (true);
 			switchMelee.SetActive (true);
+			MeleeButton1.SetActive (weaponState == WeaponState.Melee);
+			MeleeButton2.SetActive (weaponState == WeaponState.Melee);
+			MeleeButton3.SetActive (weaponState == WeaponState.Melee);
+			MeleeWeaponMesh.SetActive (weaponState == WeaponState.Melee);
 			FireButton.SetActive (false);
 			GunMesh.SetActive (false);
 		}

@@ -47,7 +47,7 @@ public class ThirdPersonOrbitCam : MonoBehaviour
 		cam = transform;
 
 		angleH = transform.eulerAngles.y;										//Set camera current horizontal angle
-		angleV = -transform.eulerAngles.x;										//Set camera current vertical angle
+		angleV = -Mathf.DeltaAngle(0, transform.eulerAngles.x);					//Set camera current vertical angle
 
 		cam.rotation = Quaternion.identity;										//Set camera initial rotation to be the same that the world
 		relCameraPos = transform.position - player.position;					//Define current camera position relative to the player

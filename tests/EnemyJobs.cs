@@ -64,6 +64,15 @@ public class EnemyJobs
 		f.position = Vector3.up;
 		Run(0.1f);
 		Equal(90f, Hp);
+		// Out of reach the punch loop stops; back in reach it starts again
+		var an = Enemy.GetComponent<Animator>();
+		L.Hero.transform.position = At(0, 30);
+		an.SetBool("Punch", false);
+		an.SetBool("HitStick", false);
+		Run(7);
+		True(!Flag(Enemy, "FightStance") && !Flag(Enemy, "Punch") && !Flag(Enemy, "HitStick"));
+		Run(8);
+		True(Flag(Enemy, "FightStance") && Flag(Enemy, "Punch"));
 	}
 
 	// E2: armed enemy in front aims, fires a burst of three, then single shots

@@ -207,10 +207,11 @@ public class FlightJobs
 		Host.Start(1);
 		Input.SetButton("Aim", true);
 		Engine.Step();
-		Assert.False(Fly().fly);
+		var f = Fly();
+		Assert.True(!f.fly && f.GetComponent<Rigidbody>().useGravity && f.GetComponent<vThirdPersonMotor>().enabled && !f.GetComponent<BasicBehaviour>().camScript.enabled);
 		Input.SetButton("Aim", false);
 		Engine.Step();
-		var f = Fly();
+		Fly();
 		Input.SetButton("Aim", true);
 		Engine.Step();
 		Input.SetButton("Aim", false);

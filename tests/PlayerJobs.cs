@@ -36,6 +36,9 @@ public class PlayerJobs
 		Step();
 		Hero.SelectNextWeapon();
 		True(Hero.MeleeButton3.activeSelf && !Hero.Attack_Button.activeSelf);
+		Hero.Equip_Unequip_Gun();
+		Hero.Equip_Unequip_Gun();
+		True(Hero.MeleeButton1.activeSelf && Hero.MeleeWeaponMesh.activeSelf && !Hero.Attack_Button.activeSelf);
 		Hero.SelectNextWeapon();
 		True(!Hero.MeleeWeaponMesh.activeSelf && Hero.Attack_Button.activeSelf);
 		Hero.Equip_Unequip_Gun();
