@@ -299,7 +299,7 @@ public class EnemyAI : MonoBehaviour
         animator.SetTrigger("GetHit");	
 
         if(GetComponent<AICharacterControl>())
-        GetComponent<AICharacterControl>().target = gameManager.player.gameObject.transform;
+        GetComponent<AICharacterControl>().target = gameManager.player.transform;
         playerDetected = true;
 
         if (hm.health > 0)
@@ -341,7 +341,7 @@ public class EnemyAI : MonoBehaviour
                         // count.
                         if (gameManager.enemiesDefeated == gameManager.levelEnemies)
                         {
-                            GameObject temp = (GameObject)Instantiate(instantiateObject[i].gameObject);
+                            GameObject temp = Instantiate(instantiateObject[i]);
                             temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                             temp.SetActive(true);
                         }
@@ -350,7 +350,7 @@ public class EnemyAI : MonoBehaviour
                     {
                         if (gameManager.enemiesDefeated == numberOfEnemies1[i])
                         {
-                            GameObject temp = (GameObject)Instantiate(instantiateObject[i].gameObject);
+                            GameObject temp = Instantiate(instantiateObject[i]);
                             temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                             temp.SetActive(true);
                         }
@@ -358,7 +358,7 @@ public class EnemyAI : MonoBehaviour
                     }
                     else if(instantiateAfter[i]==EnableAfter.ThisEnemyKilled)
                     {
-                        GameObject temp = (GameObject) Instantiate(instantiateObject[i].gameObject);
+                        GameObject temp = Instantiate(instantiateObject[i]);
                         temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
                         temp.SetActive(true);
                     }

@@ -30,7 +30,7 @@ public class NinjaBlades : MonoBehaviour {
             }
             if (web)
             {
-                GameObject g = Instantiate(web.gameObject);
+                GameObject g = Instantiate(web);
                 // The web sticks to the enemy's hip bone, so the enemy model needs a child named
                 // exactly "mixamorig:Hips".
                 g.transform.parent = col.gameObject.transform.FindChild("mixamorig:Hips");
@@ -55,7 +55,7 @@ public class NinjaBlades : MonoBehaviour {
 
                 if (web)
                 {
-                    GameObject g = Instantiate(web.gameObject);
+                    GameObject g = Instantiate(web);
                     g.transform.parent = col.gameObject.transform;
 
                     g.transform.localEulerAngles = new Vector3(0, 0, 0);

@@ -19,7 +19,7 @@ public class PedestrianManager : MonoBehaviour
 		// Prefabs are used in turn, as in TrafficPool.
 		for (int i = 0; i < amountToPool; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(objectsToPool[temp], transform.position, transform.rotation);
+			GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
 			temp++;
 			if (temp >= objectsToPool.Length)
 			{

@@ -54,7 +54,7 @@ public class PlayerWeaponScript : MonoBehaviour {
 		GameObject BladeActivated = Instantiate (bladeMesh, fireRaycastOrigin.transform.position, fireRaycastOrigin.transform.rotation);
 		BladeActivated.GetComponent<Rigidbody> ().velocity = BladeActivated.transform.forward * 20;
 		if (slowmoa_active) {
-			gm.slowmoCamera.GetComponent<SmoothFollow> ().target = BladeActivated.gameObject.transform;
+			gm.slowmoCamera.GetComponent<SmoothFollow> ().target = BladeActivated.transform;
 			gm.SlowMoActive ();
 			// The slow-motion camera follows the blade. Slowmofalse is started with the argument
 			// 4.

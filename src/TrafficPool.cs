@@ -25,7 +25,7 @@ public class TrafficPool : MonoBehaviour {
 		// Prefabs are used in turn: with 3 prefabs and amountToPool 7 the order is 0,1,2,0,1,2,0.
 		for (int i = 0; i < amountToPool; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(objectsToPool[temp], transform.position, transform.rotation);
+			GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
 			temp++;
 			if (temp >= objectsToPool.Length) {
 				temp = 0;
