@@ -65,7 +65,7 @@ public class EnemyAI : MonoBehaviour
     public string startAnim= string.Empty;
     public bool incrementEnemiesKilled=true;
 
-    private SpriteRenderer[] s;
+    private SpriteRenderer[] sprites;
 
 
 
@@ -341,26 +341,26 @@ public class EnemyAI : MonoBehaviour
                         // count.
                         if (gameManager.enemiesDefeated == gameManager.levelEnemies)
                         {
-                            GameObject temp = Instantiate(instantiateObject[i]);
-                            temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-                            temp.SetActive(true);
+                            GameObject spawned = Instantiate(instantiateObject[i]);
+                            spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+                            spawned.SetActive(true);
                         }
                     }
                     else if (instantiateAfter[i] == EnableAfter.NumberOfEnemies)
                     {
                         if (gameManager.enemiesDefeated == numberOfEnemies1[i])
                         {
-                            GameObject temp = Instantiate(instantiateObject[i]);
-                            temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-                            temp.SetActive(true);
+                            GameObject spawned = Instantiate(instantiateObject[i]);
+                            spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+                            spawned.SetActive(true);
                         }
 
                     }
                     else if(instantiateAfter[i]==EnableAfter.ThisEnemyKilled)
                     {
-                        GameObject temp = Instantiate(instantiateObject[i]);
-                        temp.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-                        temp.SetActive(true);
+                        GameObject spawned = Instantiate(instantiateObject[i]);
+                        spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+                        spawned.SetActive(true);
                     }
                 }
 
@@ -446,12 +446,12 @@ public class EnemyAI : MonoBehaviour
             }
 
 
-            s = gameObject.GetComponentsInChildren<SpriteRenderer>();
-            foreach(SpriteRenderer _s in s)
+            sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
+            foreach(SpriteRenderer sprite in sprites)
             {
-                if (_s.transform.name == "radarSprite")
+                if (sprite.transform.name == "radarSprite")
                 {
-                    _s.transform.gameObject.SetActive(false);
+                    sprite.transform.gameObject.SetActive(false);
                 }
             }                     
             // The corpse stays visible for 5 s before the object is deactivated.

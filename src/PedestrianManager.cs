@@ -11,7 +11,7 @@ public class PedestrianManager : MonoBehaviour
 	public GameObject[] objectsToPool;
 	public int amountToPool;
 
-	private int temp;
+	private int prefabIndex;
 
 	void Start ()
 	{
@@ -19,11 +19,11 @@ public class PedestrianManager : MonoBehaviour
 		// Prefabs are used in turn, as in TrafficPool.
 		for (int i = 0; i < amountToPool; i++)
 		{
-			GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
-			temp++;
-			if (temp >= objectsToPool.Length)
+			GameObject obj = Instantiate(objectsToPool[prefabIndex], transform.position, transform.rotation);
+			prefabIndex++;
+			if (prefabIndex >= objectsToPool.Length)
 			{
-				temp = 0;
+				prefabIndex = 0;
 			}
 			obj.transform.parent = gameObject.transform;
 			obj.SetActive(false);

@@ -164,15 +164,15 @@ public class PlayerScript : MonoBehaviour {
 	public void CheckDistance(){
 		currentFireTarget = null;
 		// Iterates over a copy so dead enemies can be removed from the list inside the loop.
-		foreach (GameObject a in enemiesInSight.ToArray()) {
-			if (!a.GetComponent<EnemyAI> ().isDead) {
-				float distance= Vector3.Distance (a.transform.position, transform.position);
+		foreach (GameObject enemy in enemiesInSight.ToArray()) {
+			if (!enemy.GetComponent<EnemyAI> ().isDead) {
+				float distance= Vector3.Distance (enemy.transform.position, transform.position);
 				if (distance < closestDistance) {
 					closestDistance = distance;
-					currentFireTarget = a;
+					currentFireTarget = enemy;
 				}
 			} else {
-				enemiesInSight.RemoveAt (enemiesInSight.IndexOf (a));
+				enemiesInSight.RemoveAt (enemiesInSight.IndexOf (enemy));
 			}
 		}
 		if (currentFireTarget) {

@@ -9,7 +9,7 @@ public class TrafficPool : MonoBehaviour {
 	public int amountToPool;
 	public GameObject poolStartPos;
 
-	private int temp;
+	private int prefabIndex;
 
 	/// <summary>
 	/// Set in Awake so it exists before any Start runs; with several pools, the last one to wake
@@ -25,10 +25,10 @@ public class TrafficPool : MonoBehaviour {
 		// Prefabs are used in turn: with 3 prefabs and amountToPool 7 the order is 0,1,2,0,1,2,0.
 		for (int i = 0; i < amountToPool; i++)
 		{
-			GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
-			temp++;
-			if (temp >= objectsToPool.Length) {
-				temp = 0;
+			GameObject obj = Instantiate(objectsToPool[prefabIndex], transform.position, transform.rotation);
+			prefabIndex++;
+			if (prefabIndex >= objectsToPool.Length) {
+				prefabIndex = 0;
 			}
 			obj.transform.parent = gameObject.transform;
 			obj.SetActive(false);
@@ -55,14 +55,14 @@ public class TrafficPool : MonoBehaviour {
 
 	public void Shoot(float moveDelta, float lanePosition)
 	{
-		GameObject fire = GetPooledObject();
-		if (fire != null)
+		GameObject vehicle = GetPooledObject();
+		if (vehicle != null)
 		{
 
 			// Sets local position under the pool's transform, but takes y from poolStartPos's
 			// world position.
-			fire.transform.localPosition = new Vector3(lanePosition, poolStartPos.transform.position.y, moveDelta);
-			fire.SetActive(true);
+			vehicle.transform.localPosition = new Vector3(lanePosition, poolStartPos.transform.position.y, moveDelta);
+			vehicle.SetActive(true);
 
 
 		}
@@ -72,12 +72,12 @@ public class TrafficPool : MonoBehaviour {
 	{
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject fire = GetPooledObject ();
-			if (fire != null) {
+			GameObject vehicle = GetPooledObject ();
+			if (vehicle != null) {
 
 				// Moves up to six free objects 50, 100 … 300 units along x from where they sit.
-				fire.transform.position = new Vector3 (fire.transform.position.x + ((i + 1) * 50), fire.transform.position.y, fire.transform.position.z);
-				fire.SetActive (true);
+				vehicle.transform.position = new Vector3 (vehicle.transform.position.x + ((i + 1) * 50), vehicle.transform.position.y, vehicle.transform.position.z);
+				vehicle.SetActive (true);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class loading : MonoBehaviour {
 		// selectionshow is set by UIController.Loading. When it is false the full splash runs;
 		// when it is true the menu opens straight on level selection.
 		if (MainMenuController.selectionshow == false) {
-			StartCoroutine (st ());
+			StartCoroutine (SplashSequence ());
 		} else {
 			disclaimer.SetActive (false);
 			fadePanel.SetActive (false);
@@ -53,7 +53,7 @@ public class loading : MonoBehaviour {
 	/// then a fade and the disclaimer hidden; 4 more, then a fade; 2 more, then the main menu. That
 	/// totals 12.
 	/// </summary>
-	IEnumerator st()
+	IEnumerator SplashSequence()
 	{
 		yield return new WaitForSeconds(5);
 		StartCoroutine("CallConsoliInterstitial",0);
